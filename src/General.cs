@@ -474,6 +474,11 @@ namespace ValraLin.FrameWork
             return !IsEmpty(value);
         }
 
+        public static bool IsNullOrWhiteSpace(string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
+        }
+
         public static bool IsEmpty(params
         string[] values)
         {
@@ -932,9 +937,7 @@ namespace ValraLin.FrameWork
         public static string Left(object obj, int length, char filler)
         {
             var result = Left(obj, length);
-            // Fill asserts count > 0, so padding when the text already has the full length hits
-            // that assertion.
-            return result + Fill(filler, length - result.Length);
+            return result.Length < length ? result + Fill(filler, length - result.Length) : result;
         }
 
         public static string Left(object obj, int length)
@@ -967,7 +970,7 @@ namespace ValraLin.FrameWork
         public static string Right(object obj, int length, char filler)
         {
             var result = Right(obj, length);
-            return Fill(filler, length - result.Length) + result;
+            return result.Length < length ? Fill(filler, length - result.Length) + result : result;
         }
 
         public static string Right(object obj, int length)

@@ -36,7 +36,7 @@ namespace ValraLin.FrameWork
             var ipa2 = General.MinMax(int.Parse(ipa[1]), 0, 255);
             var ipa3 = General.MinMax(int.Parse(ipa[2]), 0, 255);
             var ipa4 = General.MinMax(int.Parse(ipa[3]), 0, 255);
-            var result = $"{ipa1:X2}.{ipa2:X2}.{ipa3:X2}.{ipa4:X2}";
+            var result = $"{ipa1:X2}{ipa2:X2}{ipa3:X2}{ipa4:X2}";
             return result;
         }
     }

@@ -40,7 +40,7 @@ namespace ValraLin.FrameWork
 
         public XElement SerializeToXElement()
         {
-            return Serializer.SerializeToXElement(this);
+            return Serializer.Deserialize(this);
         }
 
         public XmlElement SerializeToXmlElement()

@@ -18,7 +18,7 @@ namespace ValraLin.FrameWork
 	/// <summary>
 	/// Serializes and deserializes objects and object collections into and from XML.
 	/// </summary>
-	public class Serializer
+	public partial class Serializer
 	{
 		/// <summary>
 		/// Despite the name, this serializes obj into a new XElement; obj must not be null.
@@ -147,7 +147,7 @@ namespace ValraLin.FrameWork
 			public override Encoding Encoding { get; }
 		}
 
-		private static XmlElement SerializeToXmlElement(object obj)
+		public static XmlElement SerializeToXmlElement(object obj)
 		{
 			var xmlFragment = SerializeToString(obj, "", "");
 			var xDoc = new XmlDocument();
@@ -198,14 +198,14 @@ namespace ValraLin.FrameWork
 				// elements, so text mixed among children is dropped.
 				var xElement = new XElement(xmlDocument.Name.LocalName) { Value = xmlDocument.Value };
 
-				foreach (var attribute in xmlDocument.Attributes())
+				foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
 					xElement.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
 
 				return xElement;
 			}
 			var parent = new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(RemoveAllNamespaces));
 
-			foreach (var attribute in xmlDocument.Attributes())
+			foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
 				parent.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
 
 			return parent;

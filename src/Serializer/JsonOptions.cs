@@ -1,7 +1,9 @@
 using System.Text.Json;
 
-namespace ValraLin.FrameWork.Serializer
+namespace ValraLin.FrameWork
 {
+    public partial class Serializer
+    {
     /// <summary>
     /// Shared, preconfigured serializer options; treat the instances as read-only, since every
     /// caller sees any change made to them.
@@ -22,5 +24,6 @@ namespace ValraLin.FrameWork.Serializer
             PropertyNameCaseInsensitive = true,
             WriteIndented = true
         };
+    }
     }
 }

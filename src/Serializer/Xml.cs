@@ -6,8 +6,10 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 
-namespace ValraLin.FrameWork.Serializer
+namespace ValraLin.FrameWork
 {
+    public partial class Serializer
+    {
     public static class Xml
     {
         /// <summary>
@@ -123,7 +125,7 @@ namespace ValraLin.FrameWork.Serializer
                     Value = xmlDocument.Value
                 };
 
-                foreach (var attribute in xmlDocument.Attributes())
+                foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
                     xElement.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
 
                 return xElement;
@@ -131,7 +133,7 @@ namespace ValraLin.FrameWork.Serializer
             // Child text mixed with child elements is dropped, because only Elements() are copied.
             var element = new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(RemoveAllNamespaces));
 
-            foreach (var attribute in xmlDocument.Attributes())
+            foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
                 element.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
 
             return element;
@@ -184,5 +186,6 @@ namespace ValraLin.FrameWork.Serializer
 
         }
 
+    }
     }
 }
