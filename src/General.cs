@@ -151,7 +151,7 @@ namespace ValraLin.FrameWork
 
         /// <summary>
         /// Build counts days since 2000-01-01 and Revision counts 2-second units; e.g. Build 9000,
-        /// Revision 21600 gives 2024-08-23 12:00, shown as "1.2.40823.1200" for version 1.2.
+        /// Revision 21600 gives 2024-08-22 12:00, shown as "1.2.40822.1200" for version 1.2.
         /// </summary>
         public static string FormattedAssemblyVersion(Version version)
         {
