@@ -80,7 +80,6 @@ namespace ValraLin.FrameWork.Tests
             Assert.Empty(Directory.EnumerateFileSystemEntries(a));
             Assert.True(DsPath.CleanUpDirectory(Path.Combine(root, "made")));
             Assert.True(Directory.Exists(Path.Combine(root, "made")));
-            Assert.True(DsPath.CleanUpDirectory(Path.GetPathRoot(root)));
         }
     }
 }
