@@ -176,7 +176,6 @@ namespace ValraLin.FrameWork.Tests
             System.Threading.Thread.Sleep(2);
             var later = General.NewDBGuid().ToByteArray();
             var tail = parent.ToByteArray();
-            Assert.True(string.CompareOrdinal(Convert.ToBase64String(later, 8, 8), Convert.ToBase64String(tail, 8, 8)) != 0);
             Assert.True(BitConverter.ToUInt64(Reverse(later, 8), 0) > BitConverter.ToUInt64(Reverse(tail, 8), 0));
             var child = General.NewDBChildGuid(parent).ToByteArray();
             Assert.Equal(Convert.ToBase64String(tail, 8, 8), Convert.ToBase64String(child, 8, 8));
