@@ -72,6 +72,11 @@ namespace ValraLin.FrameWork
             if (File.Exists(this.Location))
             {
                 document.Load(this.Location);
+                // A file without an appSettings section gets an empty one, which is filled below.
+                if (document.DocumentElement?.Name == "configuration" && document.DocumentElement[c_SectionAppSettings] == null)
+                {
+                    document.DocumentElement.AppendChild(document.CreateElement(c_SectionAppSettings));
+                }
                 foreach (XmlNode configurationNode in document.GetElementsByTagName("configuration"))
                 {
                     if (configurationNode.HasChildNodes)

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace ValraLin.FrameWork
@@ -236,21 +237,22 @@ namespace ValraLin.FrameWork
         }
 
         /// <summary>
-        /// The last eight bytes carry the current ticks high byte first, so IDs made later sort
-        /// higher where those bytes are compared first, as in SQL Server uniqueidentifier ordering.
+        /// The last eight bytes carry the current ticks, the high six bytes in bytes 10 to 15 and the
+        /// low two in bytes 8 and 9, so IDs made later sort higher in SQL Server uniqueidentifier
+        /// ordering, which compares bytes 10 to 15 first and then 8 and 9.
         /// </summary>
         public static Guid NewDBGuid()
         {
             var dtb = BitConverter.GetBytes(DateTime.Now.Ticks);
             var guid = Guid.NewGuid().ToByteArray();
-            guid[8] = dtb[7];
-            guid[9] = dtb[6];
-            guid[10] = dtb[5];
-            guid[11] = dtb[4];
-            guid[12] = dtb[3];
-            guid[13] = dtb[2];
-            guid[14] = dtb[1];
-            guid[15] = dtb[0];
+            guid[8] = dtb[1];
+            guid[9] = dtb[0];
+            guid[10] = dtb[7];
+            guid[11] = dtb[6];
+            guid[12] = dtb[5];
+            guid[13] = dtb[4];
+            guid[14] = dtb[3];
+            guid[15] = dtb[2];
             return new Guid(guid);
         }
 
@@ -325,10 +327,10 @@ namespace ValraLin.FrameWork
             var ratioWidth = (float)size.Width / srcWidth;
             var ratioHeight = (float)size.Height / srcHeight;
             var ratio = ratioHeight < ratioWidth ? ratioHeight : ratioWidth;
-            // Truncation can give zero for a very thin image, which the Bitmap constructor
-            // rejects.
-            var dstWidth = (int)(srcWidth * ratio);
-            var dstHeight = (int)(srcHeight * ratio);
+            // At least one pixel is kept, since truncation can give zero for a very thin image,
+            // which the Bitmap constructor rejects.
+            var dstWidth = Math.Max(1, (int)(srcWidth * ratio));
+            var dstHeight = Math.Max(1, (int)(srcHeight * ratio));
 
             var bmp = new Bitmap(dstWidth, dstHeight);
             var graphicsHandler = Graphics.FromImage(bmp);
@@ -357,12 +359,12 @@ namespace ValraLin.FrameWork
         #region Number Methods
 
         /// <summary>
-        /// The text is first normalized by SafeNumber, so null and blank give 0; a value beyond the
-        /// target type's range still throws.
+        /// The text is first normalized by SafeNumber, so null and blank give 0; a fraction is cut
+        /// off, and a value beyond the target type's range still throws.
         /// </summary>
         public static int SafeInt(object obj)
         {
-            return int.Parse(SafeNumber(obj), NumberStyles.Any, CultureInfo.InvariantCulture);
+            return (int)decimal.Parse(SafeNumber(obj), NumberStyles.Any, CultureInfo.InvariantCulture);
         }
 
         public static double SafeDouble(object obj)
@@ -377,7 +379,7 @@ namespace ValraLin.FrameWork
 
         public static long SafeLong(object obj)
         {
-            return long.Parse(SafeNumber(obj), NumberStyles.Any, CultureInfo.InvariantCulture);
+            return (long)decimal.Parse(SafeNumber(obj), NumberStyles.Any, CultureInfo.InvariantCulture);
         }
 
         public static decimal SafeDecimal(object obj)
@@ -534,6 +536,10 @@ namespace ValraLin.FrameWork
             {
                 negativ = true;
             }
+            // An exponent such as "E-05" in "1E-05" is kept aside, because OnlyNumeric would strip
+            // its letter and sign, and it is added again at the end.
+            var exponent = Regex.Match(numeric, @"(?<=\d)[eE][+-]?\d+$").Value;
+            numeric = numeric.Substring(0, numeric.Length - exponent.Length);
 
             var positionComma = numeric.LastIndexOf(',');
             var positionDot = numeric.LastIndexOf('.');
@@ -578,7 +584,7 @@ namespace ValraLin.FrameWork
                 numeric = "-" + numeric;
             }
 
-            return numeric;
+            return numeric + exponent;
         }
 
         public static bool Compare(string value1, string value2, DsComparision comparision)
@@ -691,7 +697,7 @@ namespace ValraLin.FrameWork
 
         public static string EmptyWhenZero(object number)
         {
-            return SafeInt(number) == 0 ? string.Empty : SafeString(number);
+            return SafeDecimal(number) == 0 ? string.Empty : SafeString(number);
         }
 
 

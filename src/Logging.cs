@@ -152,7 +152,7 @@ namespace ValraLin.FrameWork
                 // Keeps the last 15999 characters to stay under the event log's entry length
                 // limit.
                 if (message.Length >= 16000)
-                    message = message.Substring(message.Length - 16000, 15999);
+                    message = message.Substring(message.Length - 15999);
 
                 try
                 {

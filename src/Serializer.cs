@@ -199,14 +199,14 @@ namespace ValraLin.FrameWork
 				var xElement = new XElement(xmlDocument.Name.LocalName) { Value = xmlDocument.Value };
 
 				foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
-					xElement.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
+					xElement.SetAttributeValue(attribute.Name.LocalName, attribute.Value);
 
 				return xElement;
 			}
 			var parent = new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(RemoveAllNamespaces));
 
 			foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
-				parent.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
+				parent.SetAttributeValue(attribute.Name.LocalName, attribute.Value);
 
 			return parent;
 		}

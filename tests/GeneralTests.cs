@@ -19,6 +19,8 @@ namespace ValraLin.FrameWork.Tests
             Assert.Equal(1.5f, General.SafeFloat("1.5"));
             Assert.Equal(1234567L, General.SafeLong("1.234.567,00"));
             Assert.Equal(12.3m, General.SafeDecimal("EUR 12,30"));
+            Assert.Equal(1E-05, General.SafeDouble(1E-05));
+            Assert.Equal(1, General.SafeInt(1.5));
             Assert.Equal("x", General.SafeString("x"));
             Assert.Equal("2024-05-01T10:00:00", General.SafeString(new DateTime(2024, 5, 1, 10, 0, 0)));
             Assert.Equal(new byte[] { 1 }, General.SafeByteArray(new byte[] { 1 }));
@@ -85,6 +87,7 @@ namespace ValraLin.FrameWork.Tests
             Assert.Equal("c", General.Either("", null, "c"));
             Assert.Equal("", General.EmptyWhenZero("0"));
             Assert.Equal("5", General.EmptyWhenZero(5));
+            Assert.Equal("0,5", General.EmptyWhenZero("0,5"));
             Assert.True(General.Compare("a", "b", DsComparision.Less));
             Assert.False(General.Compare("a", "b", DsComparision.GreaterEqual));
             Assert.True(General.Equal(null, "") && General.NotEqual("a", "A"));
@@ -176,7 +179,7 @@ namespace ValraLin.FrameWork.Tests
             System.Threading.Thread.Sleep(2);
             var later = General.NewDBGuid().ToByteArray();
             var tail = parent.ToByteArray();
-            Assert.True(BitConverter.ToUInt64(Reverse(later, 8), 0) > BitConverter.ToUInt64(Reverse(tail, 8), 0));
+            Assert.True(new System.Data.SqlTypes.SqlGuid(later).CompareTo(new System.Data.SqlTypes.SqlGuid(tail)) > 0);
             var child = General.NewDBChildGuid(parent).ToByteArray();
             Assert.Equal(Convert.ToBase64String(tail, 8, 8), Convert.ToBase64String(child, 8, 8));
             Assert.NotEqual(Convert.ToBase64String(tail, 0, 8), Convert.ToBase64String(child, 0, 8));
@@ -184,14 +187,6 @@ namespace ValraLin.FrameWork.Tests
             Assert.Equal("00000000-0000-0000-0000-000000000042", 42.AsGuid().ToString());
             Assert.Equal(42, 42.AsGuid().AsInteger());
             Assert.Equal(12345678901L, 12345678901L.AsGuid().AsLong());
-        }
-
-        private static byte[] Reverse(byte[] bytes, int start)
-        {
-            var part = new byte[8];
-            Array.Copy(bytes, start, part, 0, 8);
-            Array.Reverse(part);
-            return part;
         }
 
         [Fact]

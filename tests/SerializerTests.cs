@@ -85,7 +85,7 @@ namespace ValraLin.FrameWork.Tests
         public void RemoveAllNamespaces_DropsNamespacesAndTheirDeclarations()
         {
             var defaultNs = XElement.Parse("<r xmlns=\"urn:x\"><c k=\"1\">t</c></r>");
-            var prefixed = XElement.Parse("<s:Envelope xmlns:s=\"urn:s\" s:a=\"v\"><s:Body><Item>1</Item></s:Body></s:Envelope>");
+            var prefixed = XElement.Parse("<s:Envelope xmlns:s=\"urn:s\" s:a=\"v\" xmlns:t=\"urn:t\" t:a=\"v\"><s:Body><Item>1</Item></s:Body></s:Envelope>");
             foreach (Func<XElement, XElement> remove in new Func<XElement, XElement>[] { Serializer.RemoveAllNamespaces, Serializer.Xml.RemoveAllNamespaces })
             {
                 Assert.Equal("<r><c k=\"1\">t</c></r>", remove(defaultNs).ToString(SaveOptions.DisableFormatting));
@@ -182,6 +182,10 @@ namespace ValraLin.FrameWork.Tests
                 Assert.True(again.HasRemove("Old"));
                 Assert.False(again.HasRemove("Older"));
                 Assert.Single(again.RemoveItems);
+
+                File.WriteAllText(file, "<configuration><startup /></configuration>");
+                config.Save();
+                Assert.Equal("8", ConfigManager.Configuration<ConfigTests>().AppSettings.Get("Count"));
 
                 File.Delete(file);
                 var fresh = ConfigManager.Configuration<ConfigTests>();

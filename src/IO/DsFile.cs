@@ -143,12 +143,7 @@ namespace ValraLin.FrameWork.IO
             var memoryStream = new MemoryStream();
             using (var fileStream = File.OpenRead(filename))
             {
-                var bytes = new byte[fileStream.Length];
-
-                // A single Read may return fewer bytes than asked; files over 2 GB overflow the
-                // int cast.
-                fileStream.Read(bytes, 0, (int)fileStream.Length);
-                memoryStream.Write(bytes, 0, (int)fileStream.Length);
+                fileStream.CopyTo(memoryStream);
             }
 
             return memoryStream;

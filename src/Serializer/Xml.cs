@@ -114,7 +114,8 @@ namespace ValraLin.FrameWork
 
         /// <summary>
         /// Rebuilds the tree with local names only, dropping namespaces from elements and
-        /// attributes; leaf elements keep their text value.
+        /// attributes; leaf elements keep their text value, and of attributes that share a local
+        /// name the last one stays.
         /// </summary>
         public static XElement RemoveAllNamespaces(XElement xmlDocument)
         {
@@ -126,7 +127,7 @@ namespace ValraLin.FrameWork
                 };
 
                 foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
-                    xElement.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
+                    xElement.SetAttributeValue(attribute.Name.LocalName, attribute.Value);
 
                 return xElement;
             }
@@ -134,7 +135,7 @@ namespace ValraLin.FrameWork
             var element = new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(RemoveAllNamespaces));
 
             foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
-                element.Add(new XAttribute(attribute.Name.LocalName, attribute.Value));
+                element.SetAttributeValue(attribute.Name.LocalName, attribute.Value);
 
             return element;
         }
