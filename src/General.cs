@@ -79,9 +79,9 @@ namespace ValraLin.FrameWork
                 return DateTime.MaxValue;
             }
 
-            // On a failed parse TryParse leaves result at default, which equals MinValue, so both
-            // branches give the same value.
-            return DateTime.TryParse(text, Dutch, DateTimeStyles.None, out result) ? result : result;
+            // On a failed parse TryParse leaves result at default, which equals MinValue.
+            DateTime.TryParse(text, Dutch, DateTimeStyles.None, out result);
+            return result;
         }
 
         public static DateTime SafeDateTime(object obj)
@@ -100,7 +100,8 @@ namespace ValraLin.FrameWork
                 return DateTime.MaxValue;
             }
 
-            return DateTime.TryParse(text, out result) ? result : result;
+            DateTime.TryParse(text, out result);
+            return result;
         }
 
         public static DateTime SafeDatePicker(DateTime? value)
@@ -163,8 +164,7 @@ namespace ValraLin.FrameWork
             // text.
             var date = $"{Right(parsed.Year, 1)}{parsed:MMdd}";
             var time = $"{parsed:HHmm}";
-            var result = $"{version.Major}.{version.Minor}.{date}.{time}";
-            return result;
+            return $"{version.Major}.{version.Minor}.{date}.{time}";
         }
 
         public static string FormattedAssemblyVersion()
@@ -387,34 +387,29 @@ namespace ValraLin.FrameWork
             return decimal.Parse(SafeNumber(obj), NumberStyles.Any, CultureInfo.InvariantCulture);
         }
 
-        public static int AddInt(params
-        object[] args)
+        public static int AddInt(params object[] args)
         {
             // The sum is checked, so ints whose total exceeds int.MaxValue throw
             // OverflowException.
             return args.Sum(SafeInt);
         }
 
-        public static double AddDouble(params
-    object[] args)
+        public static double AddDouble(params object[] args)
         {
             return args.Sum(SafeDouble);
         }
 
-        public static float AddFloat(params
-    object[] args)
+        public static float AddFloat(params object[] args)
         {
             return args.Sum(SafeFloat);
         }
 
-        public static long AddLong(params
-    object[] args)
+        public static long AddLong(params object[] args)
         {
             return args.Sum(SafeLong);
         }
 
-        public static decimal AddDecimal(params
-        object[] args)
+        public static decimal AddDecimal(params object[] args)
         {
             return args.Sum(SafeDecimal);
         }
@@ -427,8 +422,8 @@ namespace ValraLin.FrameWork
         private static string InternalStrReverse(string expression, int srcIndex, int length)
         {
             var buffer = new StringBuilder(length) { Length = length };
-            var ee = StringInfo.GetTextElementEnumerator(expression, srcIndex);
-            if (!ee.MoveNext())
+            var textElements = StringInfo.GetTextElementEnumerator(expression, srcIndex);
+            if (!textElements.MoveNext())
             {
                 return string.Empty;
             }
@@ -438,12 +433,12 @@ namespace ValraLin.FrameWork
                 buffer[length - 1 - index] = expression[index];
             }
 
-            int currpos = ee.ElementIndex;
+            int currpos = textElements.ElementIndex;
             int bufferend = length - srcIndex;
             while (bufferend > 0)
             {
                 srcIndex = currpos;
-                currpos = ee.MoveNext() ? ee.ElementIndex : length;
+                currpos = textElements.MoveNext() ? textElements.ElementIndex : length;
 
                 for (int index = currpos - 1; index >= srcIndex; index--)
                 {
@@ -481,26 +476,22 @@ namespace ValraLin.FrameWork
             return string.IsNullOrWhiteSpace(value);
         }
 
-        public static bool IsEmpty(params
-        string[] values)
+        public static bool IsEmpty(params string[] values)
         {
             return values.Any(IsEmpty);
         }
 
-        public static bool AreEmpty(params
-        string[] values)
+        public static bool AreEmpty(params string[] values)
         {
             return values.All(IsEmpty);
         }
 
-        public static bool IsNotEmpty(params
-        string[] values)
+        public static bool IsNotEmpty(params string[] values)
         {
             return values.Any(IsNotEmpty);
         }
 
-        public static bool AreNotEmpty(params
-        string[] values)
+        public static bool AreNotEmpty(params string[] values)
         {
             return values.All(IsNotEmpty);
         }
@@ -524,7 +515,7 @@ namespace ValraLin.FrameWork
                 return "0";
             }
 
-            var negativ = false;
+            var negative = false;
             var numeric = SafeString(obj);
             if (string.IsNullOrWhiteSpace(numeric))
             {
@@ -534,7 +525,7 @@ namespace ValraLin.FrameWork
             // at the end.
             if (numeric.StartsWith("-"))
             {
-                negativ = true;
+                negative = true;
             }
             // An exponent such as "E-05" in "1E-05" is kept aside, because OnlyNumeric would strip
             // its letter and sign, and it is added again at the end.
@@ -579,7 +570,7 @@ namespace ValraLin.FrameWork
                 numeric = "0" + numeric;
             }
 
-            if (negativ)
+            if (negative)
             {
                 numeric = "-" + numeric;
             }
@@ -634,7 +625,7 @@ namespace ValraLin.FrameWork
 
         public static byte[] SafeByteArray(object obj)
         {
-            return obj != null ? obj.GetType() == typeof(byte[]) ? (byte[])obj : Array.Empty<byte>() : Array.Empty<byte>();
+            return obj?.GetType() == typeof(byte[]) ? (byte[])obj : Array.Empty<byte>();
         }
 
         public static string SafeString(object obj)
@@ -670,8 +661,7 @@ namespace ValraLin.FrameWork
             return string.Empty;
         }
 
-        public static string Either(params
-            object[] objects)
+        public static string Either(params object[] objects)
         {
             if (objects == null)
             {
@@ -703,8 +693,7 @@ namespace ValraLin.FrameWork
 
         #region Select & Separators
 
-        public static string SelectFirst(string value, params
-        bool[] args)
+        public static string SelectFirst(string value, params bool[] args)
         {
             if (IsEmpty(value) || args == null || args.Length == 0)
             {
@@ -724,8 +713,7 @@ namespace ValraLin.FrameWork
             return string.Empty;
         }
 
-        public static string SelectSingle(string value, params
-    bool[] args)
+        public static string SelectSingle(string value, params bool[] args)
         {
             if (IsEmpty(value) || args == null || args.Length == 0)
             {
@@ -753,8 +741,7 @@ namespace ValraLin.FrameWork
             return result;
         }
 
-        public static string SelectMultiple(string value, params
-            bool[] args)
+        public static string SelectMultiple(string value, params bool[] args)
         {
             if (IsEmpty(value) || args == null || args.Length == 0)
             {
@@ -796,8 +783,7 @@ namespace ValraLin.FrameWork
         }
         #endregion
 
-        public static string WordsWithSpaces(params
-        object[] objects)
+        public static string WordsWithSpaces(params object[] objects)
         {
             Assert.IsNotNull(objects);
             return string.Empty.SeparatorAdd(objects, " ", true);
@@ -820,7 +806,7 @@ namespace ValraLin.FrameWork
 
             // PascalCase and digits become spaced words; e.g. "orderLine2x" gives "order Line 2
             // X". Characters outside ASCII letters and digits are dropped.
-            var result = new StringBuilder { Length = 0 };
+            var result = new StringBuilder();
 
             string lastType = "";
 
@@ -828,7 +814,7 @@ namespace ValraLin.FrameWork
             {
                 var lower = (value >= 'a' && value <= 'z');
                 var upper = (value >= 'A' && value <= 'Z');
-                var numer = (value >= '0' && value <= '9');
+                var digit = (value >= '0' && value <= '9');
 
                 if (lower)
                 {
@@ -854,7 +840,7 @@ namespace ValraLin.FrameWork
                     result.Append(value);
                     lastType = "Upper";
                 }
-                else if (numer)
+                else if (digit)
                 {
                     if (lastType != "Number")
                     {
@@ -920,7 +906,7 @@ namespace ValraLin.FrameWork
             }
             // Plain char reversal is used only if no combining mark or surrogate is found;
             // otherwise reversing by text element keeps multi-char sequences intact.
-            for (int index = length - 1, k = 0; k <= index; k++)
+            for (int k = 0; k < length; k++)
             {
                 var charcategory = char.GetUnicodeCategory(expression[k]);
                 switch (charcategory)
@@ -989,13 +975,11 @@ namespace ValraLin.FrameWork
                 return "";
             }
 
-            int leftlength = value.Length;
-
-            return length < leftlength ? value.Substring(leftlength - length, length) : value;
+            return length < value.Length ? value.Substring(value.Length - length, length) : value;
         }
 
         /// <summary>
-        /// Converts characters with am accent or diartic (or otherwise) into an equivalent character without.
+        /// Converts characters with an accent or diacritic (or otherwise) into an equivalent character without.
         /// </summary>
         /// <param name="obj"></param>
         /// <returns></returns>
