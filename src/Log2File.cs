@@ -23,7 +23,7 @@ namespace ValraLin.FrameWork
                     DateTime date = DateTime.Now.Date;
                     // Rounds the hour down to the start of its block, e.g. hour 14 with block 4
                     // gives 12.
-                    int hour = Convert.ToInt32(DateTime.Now.Hour / hourblock) * hourblock;
+                    int hour = DateTime.Now.Hour / hourblock * hourblock;
 
                     // The default directory and base name come from the executable path in the
                     // first command-line argument.

@@ -9,7 +9,7 @@ namespace ValraLin.FrameWork
         /// <summary>
         /// Runs only once per process; later calls return early because _eventlog is already set.
         /// </summary>
-        private static void InitializEventLog()
+        private static void InitializeEventLog()
         {
             if (_eventlog != null)
                 return;
@@ -156,7 +156,7 @@ namespace ValraLin.FrameWork
 
                 try
                 {
-                    InitializEventLog();
+                    InitializeEventLog();
                     if (!string.IsNullOrEmpty(source))
                         _eventlog.Source = source;
                     else
