@@ -9,7 +9,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using ValraLin.FrameWork;
 
 #endregion
 
@@ -62,9 +61,9 @@ namespace ValraLin.FrameWork
 			{
 				return atype;
 			}
-			foreach (System.Reflection.Assembly ass in System.AppDomain.CurrentDomain.GetAssemblies())
+			foreach (System.Reflection.Assembly assembly in System.AppDomain.CurrentDomain.GetAssemblies())
 			{
-				foreach (System.Type type in ass.GetTypes())
+				foreach (System.Type type in assembly.GetTypes())
 				{
 					if (type.Name == typename || type.FullName == typename)
 					{
@@ -110,9 +109,7 @@ namespace ValraLin.FrameWork
 		{
 			try
 			{
-				var ttPe = obj.GetType();
-				
-				var ser = new XmlSerializer(ttPe);
+				var ser = new XmlSerializer(obj.GetType());
 
 				// *** Create an empty namespace instance
 				var ns = new XmlSerializerNamespaces();
@@ -124,8 +121,7 @@ namespace ValraLin.FrameWork
 				ser.Serialize(writer, obj, ns);
 				writer.Flush();
 				writer.Close();
-				var xml = writer.ToString();
-				return xml;
+				return writer.ToString();
 			}
 			catch (Exception ex)
 			{
@@ -151,7 +147,7 @@ namespace ValraLin.FrameWork
 		{
 			var xmlFragment = SerializeToString(obj, "", "");
 			var xDoc = new XmlDocument();
-			xDoc.LoadXml(xmlFragment); // string...
+			xDoc.LoadXml(xmlFragment);
 
 			return xDoc.DocumentElement;
 		}
@@ -167,8 +163,7 @@ namespace ValraLin.FrameWork
 			sb.AppendLine("  </soap:Body>");
 			sb.AppendLine("</soap:Envelope>");
 
-			var soap = sb.ToString();
-			return soap;
+			return sb.ToString();
 		}
 
 		public static object DeserializeFromSoapResponse(string soap, Type type)

@@ -18,17 +18,17 @@ namespace ValraLin.FrameWork
 
             // The new element takes the runtime type name, and only the inner XML of the
             // serialized root is copied, so the root's attributes are dropped.
-            XmlElement _new = node.OwnerDocument.CreateElement(obj.GetType().Name);
-            _new.InnerXml = doc.DocumentElement.InnerXml;
-            node.AppendChild(_new);
+            XmlElement element = node.OwnerDocument.CreateElement(obj.GetType().Name);
+            element.InnerXml = doc.DocumentElement.InnerXml;
+            node.AppendChild(element);
         }
 
         public static void AddXmlToDocument(string nodename, string xml, XmlNode node)
         {
             // Assigning InnerXml throws when the xml fragment is not well-formed.
-            XmlElement _new = node.OwnerDocument.CreateElement(nodename);
-            _new.InnerXml = xml;
-            node.AppendChild(_new);
+            XmlElement element = node.OwnerDocument.CreateElement(nodename);
+            element.InnerXml = xml;
+            node.AppendChild(element);
         }
 
         /// <summary>

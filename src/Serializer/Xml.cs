@@ -54,9 +54,8 @@ namespace ValraLin.FrameWork
             }
             catch (Exception ex)
             {
-                var innerEx = ex.InnerException?.Message ?? "";
-                var errorText = "Exception while serializing object. " + ex.Message + " " + innerEx;
-                return errorText;
+                var innerMessage = ex.InnerException?.Message ?? "";
+                return "Exception while serializing object. " + ex.Message + " " + innerMessage;
             }
         }
         /// <summary>
@@ -93,7 +92,7 @@ namespace ValraLin.FrameWork
         /// </summary>
         /// <param name="soap">The SOAP response message</param>
         /// <param name="type">The System.Type of the message content you are expecting to retrieve from the SOAP message.</param>
-        /// <remarks>if your content class naem has a different name in the soap message, you'll have to override like this
+        /// <remarks>if your content class name has a different name in the soap message, you'll have to override like this
         /// XmlElement elem = (XmlElement)doc.GetElementsByTagName("RemoteSoftwareStartInfo").Item(0);
         /// soap = @"<soap:Envelope><soap:Body><RemoteProcessStartInfo>" + elem.InnerXml + "</RemoteProcessStartInfo></soap:Body></soap:Envelope>";
         /// </remarks>
