@@ -13,10 +13,10 @@ namespace ValraLin.FrameWork
     public class ConcurrentQueue<T>
     {
         /// <summary>
-        /// mLock guards the item list; fLock only keeps two flushes from running at once.
+        /// itemsLock guards the item list; flushLock only keeps two flushes from running at once.
         /// </summary>
-        readonly ReaderWriterLock mLock = new ReaderWriterLock();
-        readonly ReaderWriterLock fLock = new ReaderWriterLock();
+        readonly ReaderWriterLock itemsLock = new ReaderWriterLock();
+        readonly ReaderWriterLock flushLock = new ReaderWriterLock();
         private readonly List<T> items = new List<T>();
 
         /// <summary>
@@ -27,14 +27,14 @@ namespace ValraLin.FrameWork
         {
             try
             {
-                this.mLock.AcquireWriterLock(1000);
+                this.itemsLock.AcquireWriterLock(1000);
                 try
                 {
                     items.Add(value);
                 }
                 finally
                 {
-                    this.mLock.ReleaseWriterLock();
+                    this.itemsLock.ReleaseWriterLock();
                 }
             }
             catch
@@ -53,7 +53,7 @@ namespace ValraLin.FrameWork
             {
                 // A 1 ms timeout means a second caller gives up at once while another flush is
                 // running; the resulting exception is swallowed.
-                this.fLock.AcquireWriterLock(1); //throws ApplicationException if lock acquisition times out
+                this.flushLock.AcquireWriterLock(1); //throws ApplicationException if lock acquisition times out
                 try
                 {
                     // With no file name, output goes next to the main log, e.g.
@@ -83,7 +83,7 @@ namespace ValraLin.FrameWork
                 }
                 finally
                 {
-                    this.fLock.ReleaseWriterLock();
+                    this.flushLock.ReleaseWriterLock();
                 }
             }
             catch
@@ -98,14 +98,14 @@ namespace ValraLin.FrameWork
                 int count = 0;
                 try
                 {
-                    this.mLock.AcquireReaderLock(1000); // throws ApplicationException if lock acquisition times out
+                    this.itemsLock.AcquireReaderLock(1000); // throws ApplicationException if lock acquisition times out
                     try
                     {
                         count = items.Count;
                     }
                     finally
                     {
-                        this.mLock.ReleaseReaderLock();
+                        this.itemsLock.ReleaseReaderLock();
                     }
                 }
                 catch
@@ -121,11 +121,11 @@ namespace ValraLin.FrameWork
         /// </summary>
         public bool TryDequeue(out T value)
         {
-            bool succes = false;
+            bool success = false;
             value = default(T);
             try
             {
-                this.mLock.AcquireWriterLock(1000); // throws ApplicationException if lock acquisition times out
+                this.itemsLock.AcquireWriterLock(1000); // throws ApplicationException if lock acquisition times out
                 try
                 {
                     if (items.Count > 0)
@@ -133,18 +133,18 @@ namespace ValraLin.FrameWork
                         value = items[0];
                         // RemoveAt(0) shifts every remaining element, so each dequeue costs O(n).
                         items.RemoveAt(0);
-                        succes = true;
+                        success = true;
                     }
                 }
                 finally
                 {
-                    this.mLock.ReleaseWriterLock();
+                    this.itemsLock.ReleaseWriterLock();
                 }
             }
             catch
             {
             }
-            return succes;
+            return success;
         }
     } // class ConcurrentQueue
 }

@@ -41,7 +41,7 @@ namespace ValraLin.FrameWork
                 var xml = File.ReadAllText(location);
                 // A null result from the deserializer falls back to empty settings, so AppSettings
                 // is never left null.
-                result = (ConfigManager)Serializer.Xml.Deserialize<ConfigManager>(xml, false) ?? new ConfigManager();
+                result = Serializer.Xml.Deserialize<ConfigManager>(xml, false) ?? new ConfigManager();
             }
 
             // Location, Folder and Filename are set after deserializing because they are XmlIgnore
@@ -89,12 +89,12 @@ namespace ValraLin.FrameWork
                                 // the inner XML is copied, so the existing element and its
                                 // attributes stay.
                                 string xml = Serializer.Xml.Serialize(this.AppSettings, "", "");
-                                XmlDocument xdw = new XmlDocument();
-                                xdw.XmlResolver = null;
-                                xdw.Load(new StringReader(xml));
-                                if (xdw.DocumentElement?.InnerXml != null)
+                                XmlDocument settingsDocument = new XmlDocument();
+                                settingsDocument.XmlResolver = null;
+                                settingsDocument.Load(new StringReader(xml));
+                                if (settingsDocument.DocumentElement?.InnerXml != null)
                                 {
-                                    node.InnerXml =xdw.DocumentElement.InnerXml;
+                                    node.InnerXml = settingsDocument.DocumentElement.InnerXml;
                                 }
                             }
                         }

@@ -16,8 +16,7 @@ namespace ValraLin.FrameWork
             var ipb = int.Parse(value.Substring(2, 2), NumberStyles.HexNumber);
             var ipc = int.Parse(value.Substring(4, 2), NumberStyles.HexNumber);
             var ipd = int.Parse(value.Substring(6, 2), NumberStyles.HexNumber);
-            var result = $"{ipa}.{ipb}.{ipc}.{ipd}";
-            return result;
+            return $"{ipa}.{ipb}.{ipc}.{ipd}";
         }
 
         public static string IPV4ToHex(string ipvalue)
@@ -26,18 +25,17 @@ namespace ValraLin.FrameWork
             {
                 return string.Empty;
             }
-            var ipa = ipvalue.Split('.');
-            if (ipa.Length != 4)
+            var parts = ipvalue.Split('.');
+            if (parts.Length != 4)
             {
                 return "00000000";
             }
             // Each part is clamped to 0-255, but text that is not a number still throws.
-            var ipa1 = General.MinMax(int.Parse(ipa[0]), 0, 255);
-            var ipa2 = General.MinMax(int.Parse(ipa[1]), 0, 255);
-            var ipa3 = General.MinMax(int.Parse(ipa[2]), 0, 255);
-            var ipa4 = General.MinMax(int.Parse(ipa[3]), 0, 255);
-            var result = $"{ipa1:X2}{ipa2:X2}{ipa3:X2}{ipa4:X2}";
-            return result;
+            var ipa1 = General.MinMax(int.Parse(parts[0]), 0, 255);
+            var ipa2 = General.MinMax(int.Parse(parts[1]), 0, 255);
+            var ipa3 = General.MinMax(int.Parse(parts[2]), 0, 255);
+            var ipa4 = General.MinMax(int.Parse(parts[3]), 0, 255);
+            return $"{ipa1:X2}{ipa2:X2}{ipa3:X2}{ipa4:X2}";
         }
     }
 }

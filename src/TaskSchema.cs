@@ -33,16 +33,16 @@ namespace ValraLin.FrameWork
         /// </summary>
         public static TaskSchema Deserialize(string xml)
         {
-            TaskSchema _schema = null;
+            TaskSchema schema = null;
             try
             {
-                _schema = Serializer.Deserialize(xml, typeof(TaskSchema)) as TaskSchema;
+                schema = Serializer.Deserialize(xml, typeof(TaskSchema)) as TaskSchema;
             }
             catch { }
-            if (_schema == null)
-                _schema = new TaskSchema();
+            if (schema == null)
+                schema = new TaskSchema();
 
-            return _schema;
+            return schema;
         }
     }
 }

@@ -9,21 +9,21 @@ namespace ValraLin.FrameWork.Extensions
         /// </summary>
         public static void CopyPropertiesFrom(this object destination, object source)
         {
-            var type1 = source.GetType();
-            var type2 = destination.GetType();
-            PropertyInfo[] properties = type1.GetProperties();
+            var sourceType = source.GetType();
+            var destinationType = destination.GetType();
+            PropertyInfo[] properties = sourceType.GetProperties();
             foreach (PropertyInfo propertyInfo in properties)
             {
                 // Only source properties that have a setter are copied, even though just the
                 // getter is read.
                 if (propertyInfo.CanWrite)
                 {
-                    object obj = propertyInfo.GetValue(source, null);
-                    if (obj != null)
+                    object value = propertyInfo.GetValue(source, null);
+                    if (value != null)
                     {
-                        PropertyInfo property = type2.GetProperty(propertyInfo.Name);
+                        PropertyInfo property = destinationType.GetProperty(propertyInfo.Name);
                         if (property != null && property.CanWrite)
-                            property.SetValue(destination, obj, null);
+                            property.SetValue(destination, value, null);
                     }
                 }
             }

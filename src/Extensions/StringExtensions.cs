@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text;
 using ValraLin.FrameWork.Testing;
 
@@ -113,7 +112,7 @@ namespace ValraLin.FrameWork.Extensions
                     sb.Length = 0;
                 }
                 else
-                    sb = sb.Append(ch);
+                    sb.Append(ch);
             }
             if (sb.ToString().Trim().Length > 0)
             {

@@ -15,8 +15,7 @@ namespace ValraLin.FrameWork.IO
         /// </summary>
         public static Assembly IsAssemblyLoaded(string fullName)
         {
-            var assemblyLoaded = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(assembly => assembly.FullName == fullName);
-            return assemblyLoaded;
+            return AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(assembly => assembly.FullName == fullName);
         }
         /// <summary>
         /// Searches the given path, then the Windows assembly folder, then the user NuGet cache,
@@ -44,8 +43,8 @@ namespace ValraLin.FrameWork.IO
         }
         public static (string, string) GetAssemblyPathFromNuGet(string assemblyName, string version, DsComparision comparision = DsComparision.Equal)
         {
-            var gacPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".nuget", "packages");
-            return GetAssemblyPath(gacPath, assemblyName, version, comparision);
+            var nuGetPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".nuget", "packages");
+            return GetAssemblyPath(nuGetPath, assemblyName, version, comparision);
         }
         public static Assembly LoadAssembly(string filename)
         {
@@ -53,8 +52,7 @@ namespace ValraLin.FrameWork.IO
             {
                 // LoadFile loads by exact path, so the same file loaded through another path can
                 // give a second copy.
-                var assembly = Assembly.LoadFile(filename);
-                return assembly;
+                return Assembly.LoadFile(filename);
             }
             catch (Exception ex)
             {
@@ -96,8 +94,7 @@ namespace ValraLin.FrameWork.IO
             {
                 // ReflectionOnlyLoadFrom throws on runtimes that do not support it; that is caught
                 // and reported as an empty version.
-                var assemblyLoaded = GetAssemblyInformationalVersion(Assembly.ReflectionOnlyLoadFrom(filename));
-                return assemblyLoaded;
+                return GetAssemblyInformationalVersion(Assembly.ReflectionOnlyLoadFrom(filename));
             }
             catch (Exception ex)
             {
