@@ -13,14 +13,13 @@ namespace ValraLin.FrameWork
 	public class ConcurrentVar<T>
 	{
 		#region MEMBERS
-		// store a static global reader writer lock for all instances of ConcurrentVar<>
-		private static ReaderWriterLock objLock = new ReaderWriterLock();
 		/// <summary>
 		/// One static lock is shared by every ConcurrentVar instance of the same closed type, so
 		/// unrelated variables of that type contend with each other.
 		/// </summary>
-		private T varvalue;
-		private const int iTimeoutMillisecs = 100;
+		private static ReaderWriterLock objLock = new ReaderWriterLock();
+		private T storedValue;
+		private const int TimeoutMilliseconds = 100;
 		#endregion
 
 		public ConcurrentVar()
@@ -40,10 +39,10 @@ namespace ValraLin.FrameWork
 			{
 				// A 100 ms timeout makes both get and set throw instead of waiting indefinitely
 				// under contention.
-				objLock.AcquireReaderLock(iTimeoutMillisecs); // throws ApplicationException if lock acquisition times out
+				objLock.AcquireReaderLock(TimeoutMilliseconds); // throws ApplicationException if lock acquisition times out
 				try
 				{
-					return varvalue; // copy in, copy out
+					return storedValue; // copy in, copy out
 				}
 				finally
 				{
@@ -52,10 +51,10 @@ namespace ValraLin.FrameWork
 			}
 			set
 			{
-				objLock.AcquireWriterLock(iTimeoutMillisecs); // throws ApplicationException if lock acquisition times out
+				objLock.AcquireWriterLock(TimeoutMilliseconds); // throws ApplicationException if lock acquisition times out
 				try
 				{
-					varvalue = value; // copy in, copy out
+					storedValue = value; // copy in, copy out
 				}
 				finally
 				{
