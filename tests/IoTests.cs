@@ -80,6 +80,20 @@ namespace ValraLin.FrameWork.Tests
             Assert.Empty(Directory.EnumerateFileSystemEntries(a));
             Assert.True(DsPath.CleanUpDirectory(Path.Combine(root, "made")));
             Assert.True(Directory.Exists(Path.Combine(root, "made")));
+
+            // A relative folder is cleaned as well.
+            var current = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(root);
+            try
+            {
+                File.WriteAllText(Path.Combine("a", "relative.txt"), "");
+                Assert.True(DsPath.CleanUpDirectory("a"));
+                Assert.Empty(Directory.GetFiles(a));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+            }
         }
     }
 }

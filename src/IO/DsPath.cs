@@ -29,13 +29,12 @@ namespace ValraLin.FrameWork.IO
             {
                 try
                 {
-                    // GetFiles already returns full paths, and Path.Combine keeps a rooted second
-                    // argument, so this stays the file path.
-                    var fullName = Path.Combine(path, file);
+                    // GetFiles returns each path with the folder's path in front, so it is used as
+                    // it is; combined with path again, a relative folder would be doubled.
                     // Clearing read-only and other attributes lets Delete succeed on protected
                     // files.
-                    File.SetAttributes(fullName, FileAttributes.Normal);
-                    File.Delete(fullName);
+                    File.SetAttributes(file, FileAttributes.Normal);
+                    File.Delete(file);
                 }
                 catch (Exception)
                 {
